@@ -5,8 +5,14 @@ namespace QuariLio.Domain
     /// </summary>
     public enum AccountType
     {
+        /// <summary>
+        /// As the first member, this is the default value for an uninitialised account type.
+        /// </summary>
+        Unknown,
         User,
         Admin,
-        Workplace
+        Workplace,
+        Computer,
+        Kiosk
     }
 }

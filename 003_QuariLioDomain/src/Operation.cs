@@ -7,7 +7,7 @@ namespace QuariLio.Domain
     /// <summary>
     /// A procedure a patient can order, with its duration in minutes and where it is offered.
     /// </summary>
-    public class Operation
+    public class Operation : IEquatable<Operation>
     {
         private string _code;
 
@@ -55,6 +55,25 @@ namespace QuariLio.Domain
 
             return Web > 0;
         }
+
+        /// <summary>
+        /// A copy without its position, for comparing operations whatever their order.
+        /// </summary>
+        public Operation StripIndex()
+        {
+            var copy = (Operation)MemberwiseClone();
+            copy.Index = 0;
+            return copy;
+        }
+
+        /// <summary>
+        /// Operations are the same procedure when their codes match.
+        /// </summary>
+        public bool Equals(Operation other) => other is not null && Code == other.Code;
+
+        public override bool Equals(object obj) => Equals(obj as Operation);
+
+        public override int GetHashCode() => Code?.GetHashCode() ?? 0;
 
         public enum KioskMode
         {

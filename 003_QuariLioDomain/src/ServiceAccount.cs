@@ -13,6 +13,7 @@ namespace QuariLio.Domain
         /// Nullable because not every service account is tied to a workplace.
         /// </summary>
         public Guid? WorkplaceId { get; set; }
+        public Workplace Workplace { get; set; }
         public AccountType AccountType { get; set; }
         public string Description { get; set; }
         public string Pin { get; set; }

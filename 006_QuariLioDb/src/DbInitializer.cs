@@ -1,10 +1,10 @@
 using QuariLio.Common.Logging;
 using QuariLio.Db.Entity;
-using QuariLio.Domain;
 using QuariLio.Security;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Logging;
 using System.Linq;
+using LoggerFactory = QuariLio.Common.Logging.LoggerFactory;
 using OperationKioskMode = QuariLio.Domain.Operation.KioskMode;
 using OperationWebMode = QuariLio.Domain.Operation.WebMode;
 
@@ -74,8 +74,8 @@ namespace QuariLio.Db
                     Code = "VYSETRENI",
                     Index = 1,
                     StandardTime = 10,
-                    Kiosk = OperationKioskMode.Registration | OperationKioskMode.Call,
-                    Web = OperationWebMode.Reservation | OperationWebMode.ReservationRegistration
+                    Kiosk = OperationKioskMode.All,
+                    Web = OperationWebMode.All
                 },
                 new Operation
                 {
@@ -83,8 +83,8 @@ namespace QuariLio.Db
                     Code = "VYPIS",
                     Index = 2,
                     StandardTime = 5,
-                    Kiosk = OperationKioskMode.Registration | OperationKioskMode.Call,
-                    Web = OperationWebMode.Registration
+                    Kiosk = OperationKioskMode.All,
+                    Web = OperationWebMode.OnlyRegistered
                 },
                 new Operation
                 {
@@ -92,8 +92,8 @@ namespace QuariLio.Db
                     Code = "PROHLIDKA",
                     Index = 3,
                     StandardTime = 10,
-                    Kiosk = OperationKioskMode.Registration | OperationKioskMode.Call,
-                    Web = OperationWebMode.Index
+                    Kiosk = OperationKioskMode.All,
+                    Web = OperationWebMode.Force
                 },
                 new Operation
                 {
@@ -101,8 +101,8 @@ namespace QuariLio.Db
                     Code = "VYSLEDKY",
                     Index = 4,
                     StandardTime = 1,
-                    Kiosk = OperationKioskMode.Registration | OperationKioskMode.Call,
-                    Web = OperationWebMode.Index
+                    Kiosk = OperationKioskMode.All,
+                    Web = OperationWebMode.Force
                 },
                 new Operation
                 {
@@ -110,8 +110,8 @@ namespace QuariLio.Db
                     Code = "RECEPT",
                     Index = 5,
                     StandardTime = 3,
-                    Kiosk = OperationKioskMode.Registration | OperationKioskMode.Call,
-                    Web = OperationWebMode.Index
+                    Kiosk = OperationKioskMode.All,
+                    Web = OperationWebMode.Force
                 },
                 new Operation
                 {
@@ -119,8 +119,8 @@ namespace QuariLio.Db
                     Code = "NESCHOPENKA",
                     Index = 6,
                     StandardTime = 5,
-                    Kiosk = OperationKioskMode.Registration | OperationKioskMode.Call,
-                    Web = OperationWebMode.Registration
+                    Kiosk = OperationKioskMode.All,
+                    Web = OperationWebMode.OnlyRegistered
                 },
                 new Operation
                 {
@@ -128,8 +128,8 @@ namespace QuariLio.Db
                     Code = "PREVENCE",
                     Index = 7,
                     StandardTime = 15,
-                    Kiosk = OperationKioskMode.Registration | OperationKioskMode.Call,
-                    Web = OperationWebMode.Registration
+                    Kiosk = OperationKioskMode.All,
+                    Web = OperationWebMode.OnlyRegistered
                 },
                 new Operation
                 {
@@ -137,8 +137,8 @@ namespace QuariLio.Db
                     Code = "ODBER",
                     Index = 8,
                     StandardTime = 7,
-                    Kiosk = OperationKioskMode.Registration | OperationKioskMode.Call,
-                    Web = OperationWebMode.Index
+                    Kiosk = OperationKioskMode.All,
+                    Web = OperationWebMode.Force
                 },
                 new Operation
                 {
@@ -146,8 +146,8 @@ namespace QuariLio.Db
                     Code = "OCKOVANI",
                     Index = 9,
                     StandardTime = 5,
-                    Kiosk = OperationKioskMode.Registration | OperationKioskMode.Call,
-                    Web = OperationWebMode.Index
+                    Kiosk = OperationKioskMode.All,
+                    Web = OperationWebMode.Force
                 },
                 new Operation
                 {
@@ -155,8 +155,8 @@ namespace QuariLio.Db
                     Code = "PREDOPERACNI",
                     Index = 10,
                     StandardTime = 30,
-                    Kiosk = OperationKioskMode.Registration | OperationKioskMode.Call,
-                    Web = OperationWebMode.ReservationCall
+                    Kiosk = OperationKioskMode.All,
+                    Web = OperationWebMode.Call
                 },
                 new Operation
                 {
@@ -164,8 +164,8 @@ namespace QuariLio.Db
                     Code = "ZASTUP",
                     Index = 11,
                     StandardTime = 10,
-                    Kiosk = OperationKioskMode.Registration | OperationKioskMode.Call,
-                    Web = OperationWebMode.Index
+                    Kiosk = OperationKioskMode.All,
+                    Web = OperationWebMode.Force
                 },
                 new Operation
                 {
@@ -173,8 +173,8 @@ namespace QuariLio.Db
                     Code = "POJISTENI",
                     Index = 12,
                     StandardTime = 30,
-                    Kiosk = OperationKioskMode.Registration | OperationKioskMode.Call,
-                    Web = OperationWebMode.Registration
+                    Kiosk = OperationKioskMode.All,
+                    Web = OperationWebMode.OnlyRegistered
                 },
                 new Operation
                 {
@@ -182,8 +182,8 @@ namespace QuariLio.Db
                     Code = "OKTEST",
                     Index = 13,
                     StandardTime = 30,
-                    Kiosk = OperationKioskMode.Registration | OperationKioskMode.Call,
-                    Web = OperationWebMode.Registration
+                    Kiosk = OperationKioskMode.All,
+                    Web = OperationWebMode.OnlyRegistered
                 },
                 new Operation
                 {
@@ -191,8 +191,8 @@ namespace QuariLio.Db
                     Code = "OPERACE",
                     Index = 14,
                     StandardTime = 10,
-                    Kiosk = OperationKioskMode.Registration | OperationKioskMode.Call,
-                    Web = OperationWebMode.Index
+                    Kiosk = OperationKioskMode.All,
+                    Web = OperationWebMode.Force
                 },
                 new Operation
                 {
@@ -200,8 +200,8 @@ namespace QuariLio.Db
                     Code = "OSTATNI",
                     Index = 15,
                     StandardTime = 15,
-                    Kiosk = OperationKioskMode.Registration | OperationKioskMode.Call,
-                    Web = OperationWebMode.Index
+                    Kiosk = OperationKioskMode.All,
+                    Web = OperationWebMode.Force
                 }
             };
 

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using QuariLio.Db.Entity;
-using QuariLio.Domain;
+using AccountType = QuariLio.Domain.AccountType;
 using QuariLio.Security;
 using OperationKioskMode = QuariLio.Domain.Operation.KioskMode;
 using OperationWebMode = QuariLio.Domain.Operation.WebMode;
@@ -39,9 +39,9 @@ namespace QuariLio.Db
 
             var accounts = new[]
             {
-                new Account {Id = Guid.NewGuid(), UserName = "doctor1", AccountType = AccountType.Doctor, Password = SecurityHelper.ComputeSHA256("heslo")},
+                new Account {Id = Guid.NewGuid(), UserName = "doctor1", AccountType = AccountType.User, Password = SecurityHelper.ComputeSHA256("heslo")},
                 new Account {Id = Guid.NewGuid(), UserName = "kiosk1", Pin = "111", AccountType = AccountType.Kiosk, Password = SecurityHelper.ComputeSHA256("heslo"), WorkplaceId = workplaces[0].Id, Description = "Tablet v čekárně"},
-                new Account {Id = Guid.NewGuid(), UserName = "wpf1", Pin = "111", AccountType = AccountType.Desktop, Password = SecurityHelper.ComputeSHA256("heslo"), WorkplaceId = workplaces[0].Id, Description = "Počítač v ordinaci"}
+                new Account {Id = Guid.NewGuid(), UserName = "wpf1", Pin = "111", AccountType = AccountType.Computer, Password = SecurityHelper.ComputeSHA256("heslo"), WorkplaceId = workplaces[0].Id, Description = "Počítač v ordinaci"}
             };
 
             var doctors = new[]
@@ -66,8 +66,8 @@ namespace QuariLio.Db
                     StandardTime = 5, 
                     DoctorId = doctors[0].Id, 
                     WorkplaceId = workplaces[0].Id,
-                    Kiosk = OperationKioskMode.Registration | OperationKioskMode.Call,
-                    Web = OperationWebMode.Registration
+                    Kiosk = OperationKioskMode.All,
+                    Web = OperationWebMode.OnlyRegistered
                 },
                 new Operation
                 {
@@ -77,8 +77,8 @@ namespace QuariLio.Db
                     StandardTime = 5,
                     DoctorId = doctors[0].Id,
                     WorkplaceId = workplaces[0].Id,
-                    Kiosk = OperationKioskMode.Registration | OperationKioskMode.Call,
-                    Web = OperationWebMode.Index
+                    Kiosk = OperationKioskMode.All,
+                    Web = OperationWebMode.Force
                 },
                 new Operation
                 {
@@ -88,8 +88,8 @@ namespace QuariLio.Db
                     StandardTime = 5,
                     DoctorId = doctors[0].Id,
                     WorkplaceId = workplaces[0].Id,
-                    Kiosk = OperationKioskMode.Call,
-                    Web = OperationWebMode.Registration
+                    Kiosk = OperationKioskMode.Hide,
+                    Web = OperationWebMode.OnlyRegistered
                 }
             };
 

@@ -25,7 +25,7 @@ namespace QuariLio.Context
         {
             get
             {
-                return AccountType == AccountType.kiosk;
+                return AccountType == AccountType.Kiosk;
             }
         }
 
@@ -33,7 +33,7 @@ namespace QuariLio.Context
         {
             get
             {
-                return AccountType == AccountType.computer;
+                return AccountType == AccountType.Computer;
             }
         }
 

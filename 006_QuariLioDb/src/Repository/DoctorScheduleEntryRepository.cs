@@ -1,5 +1,4 @@
 using QuariLio.Domain;
-using QuariLio.UseCase.DoctorSchedule.Port.Out;
 using Microsoft.EntityFrameworkCore;
 
 namespace QuariLio.Db.Repository

@@ -21,8 +21,8 @@ namespace QuariLio.Db.Repository
                                                IServiceAccountDeletePort where T : SmartLineDbContext
     {
         private readonly T _db;
-        private IQueryable<Account> Accounts => _db.Accounts.Where(a => a.AccountType == AccountType.ServiceUser ||
-                                                                        a.AccountType == AccountType.ServiceAdmin);
+        private IQueryable<Account> Accounts => _db.Accounts.Where(a => a.AccountType == AccountType.Kiosk ||
+                                                                        a.AccountType == AccountType.Computer);
 
         public ServiceAccountRepository(T db)
         {

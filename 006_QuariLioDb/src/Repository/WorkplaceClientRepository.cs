@@ -1,6 +1,5 @@
 using QuariLio.Db.Entity;
 using QuariLio.Domain;
-using QuariLio.UseCase.WorkplaceClient.Port.Out;
 using Microsoft.EntityFrameworkCore;
 
 namespace QuariLio.Db.Repository

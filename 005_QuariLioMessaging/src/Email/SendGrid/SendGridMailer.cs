@@ -19,7 +19,7 @@ namespace QuariLio.Messaging.Email.SendGrid
         {
             var sendGridApiKey = config["SENDGRID_KEY"];
 
-            _client = new SendGridClient(sendGridApiKey);
+            _client = new SendGridClient(sendGridApiKey, config["SENDGRID_HOST"]);
         }
 
         public async Task SendMessage(string from, string to, TemplateData templateData)

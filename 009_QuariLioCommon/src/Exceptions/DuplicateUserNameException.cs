@@ -1,0 +1,15 @@
+using System;
+
+namespace QuariLio.Common.Exceptions
+{
+    public class DuplicateUserNameException : Exception
+    {
+        public DuplicateUserNameException()
+        {
+        }
+
+        public DuplicateUserNameException(string message) : base(message)
+        {
+        }
+    }
+}

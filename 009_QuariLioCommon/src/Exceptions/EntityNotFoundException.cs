@@ -1,0 +1,8 @@
+using System;
+
+namespace QuariLio.Common.Exceptions
+{
+    public class EntityNotFoundException : Exception
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace QuariLio.UseCase.Line.Port
+{
+    public interface IRealTimeDbBulkUpdatePort
+    {
+        Task UpdateBulkAsync(params Domain.Order[] orders);
+    }
+}
