@@ -96,7 +96,7 @@ namespace QuariLio.Db.Repository
             var model = await _db.DoctorWorkplaceInvitations
                 .FirstOrDefaultAsync(i => i.AuhtorizationCode == code);
 
-            return model.ToDomain();
+            return model?.ToDomain();
         }
 
         public async Task<DoctorWorkplaceInvitation> GetById(Guid id)
@@ -104,7 +104,7 @@ namespace QuariLio.Db.Repository
             var model = await _db.DoctorWorkplaceInvitations
                 .FirstOrDefaultAsync(i => i.Id == id);
 
-            return model.ToDomain();
+            return model?.ToDomain();
         }
     }
 }

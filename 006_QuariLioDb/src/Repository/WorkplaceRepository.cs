@@ -62,7 +62,7 @@ namespace QuariLio.Db.Repository
         public async Task<Domain.Workplace> GetByIdAsync(Guid workplaceId)
         {
             var workplace = await _db.Workplaces.AsNoTracking().FirstOrDefaultAsync(w => w.Id == workplaceId);
-            return workplace.ToDomain();
+            return workplace?.ToDomain();
         }
 
         public Task<IEnumerable<Domain.Workplace>> GetByDoctorIdAsync(Guid doctorId)
