@@ -19,7 +19,7 @@ namespace QuariLio.UseCase.PingPong.Service
 
         public async Task PingAsync()
         {
-            var caller = _context.CurrentUser ?? throw new UnauthorizedAccessException();
+            var caller = _context.RequireCaller();
             if (!caller.IsComputer())
                 throw new ForbiddenAccessException();
 

@@ -105,7 +105,7 @@ namespace QuariLio.UseCase.Workplace.Service
 
         public async Task AcceptInvitationAsync(Guid workplaceId, Guid code)
         {
-            var caller = _context.CurrentUser ?? throw new UnauthorizedAccessException();
+            var caller = _context.RequireCaller();
             var invitation = await _invitationLoadPort.GetByCode(code);
 
             if (invitation == null || invitation.WorkplaceId != workplaceId || invitation.ValidTo < DateTime.UtcNow)

@@ -26,17 +26,15 @@ namespace QuariLio.UseCase.Workplace.Service
 
         public async Task CheckAccessAsync(Guid workplaceId)
         {
-            if (Caller.GetWorkplaceId() == workplaceId)
+            if (_context.RequireCaller().GetWorkplaceId() == workplaceId)
                 return;
 
             await CheckDoctorAsync(workplaceId);
         }
 
-        private ApplicationUser Caller => _context.CurrentUser ?? throw new UnauthorizedAccessException();
-
         private async Task<bool> IsDoctorOfWorkplaceAsync(Guid workplaceId)
         {
-            var doctorIds = Caller.GetDoctorIds().ToList();
+            var doctorIds = _context.RequireCaller().GetDoctorIds().ToList();
             if (doctorIds.Count == 0)
                 return false;
 

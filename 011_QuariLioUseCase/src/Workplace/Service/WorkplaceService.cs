@@ -26,8 +26,7 @@ namespace QuariLio.UseCase.Workplace.Service
         public async Task<IWorkplaceCreateUseCase.CreateWorkplaceResult> CreateWorkplaceAsync(
             IWorkplaceCreateUseCase.CreateWorkplaceCommand command)
         {
-            var caller = _context.CurrentUser ?? throw new UnauthorizedAccessException();
-            if (!caller.IsGivenDoctor(command.DoctorId))
+            if (!_context.RequireCaller().IsGivenDoctor(command.DoctorId))
                 throw new ForbiddenAccessException();
 
             var workplace = await _workplaceSavePort.CreateAsync(new Domain.Workplace
