@@ -26,7 +26,7 @@ namespace QuariLio.Db.Repository
 			(await _db.Operations
 				.AsNoTracking()
 				.FirstOrDefaultAsync(o => o.Id == id))
-			.ToDomain();
+			?.ToDomain();
 
 		// Utilities
 		private IQueryable<Db.Entity.Operation> Unassigned() =>

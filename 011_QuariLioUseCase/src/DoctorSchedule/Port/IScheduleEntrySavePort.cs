@@ -19,9 +19,8 @@ namespace QuariLio.UseCase.DoctorSchedule.Port
             public TimeSpan EndTime { get; set; }
         }
 
-        public class CreateScheduleEntryResult : CreateScheduleEntryCommand
+        public class CreateScheduleEntryResult : IScheduleEntryListingPort.ScheduleEntryModel
         {
-            public Guid Id { get; set; }
         }
     }
 }
