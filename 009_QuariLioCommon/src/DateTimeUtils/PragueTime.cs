@@ -3,7 +3,7 @@ using System;
 namespace QuariLio.Common.DateTimeUtils
 {
     /// <summary>
-    /// Times of day between Europe/Prague and UTC, at today's offset.
+    /// Times between Europe/Prague and UTC; times of day at today's offset.
     /// </summary>
     public static class PragueTime
     {
@@ -14,6 +14,9 @@ namespace QuariLio.Common.DateTimeUtils
         public static TimeSpan FromPragueToUtc(this TimeSpan time) => Wrap(time - Offset);
 
         public static TimeSpan FromUtcToPrague(this TimeSpan time) => Wrap(time + Offset);
+
+        public static DateTime FromUtcToPrague(this DateTime time)
+            => TimeZoneInfo.ConvertTimeFromUtc(DateTime.SpecifyKind(time, DateTimeKind.Utc), Prague);
 
         private static TimeSpan Wrap(TimeSpan time)
             => TimeSpan.FromTicks(((time.Ticks % TimeSpan.TicksPerDay) + TimeSpan.TicksPerDay) % TimeSpan.TicksPerDay);
