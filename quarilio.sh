@@ -1,5 +1,6 @@
 #!/usr/bin/env bash
 # ./quarilio.sh test : starts PostgreSQL and Redis on localhost if they are not running, builds and runs all tests.
+# ./quarilio.sh run  : the same services, the mail stand-in on 127.0.0.1:3025 and the API on http://127.0.0.1:5000.
 set -euo pipefail
 cd "$(dirname "$0")"
 
@@ -26,8 +27,15 @@ case "${1:-}" in
     services
     dotnet test QuariLio.slnx
     ;;
+  run)
+    services
+    dotnet build QuariLio.slnx
+    dotnet run --no-build --project stubs/SendGridStandIn -- --urls http://127.0.0.1:3025 --mailbox "$PWD/mailbox.jsonl" &
+    trap 'kill $!' EXIT
+    ASPNETCORE_ENVIRONMENT=Development dotnet run --no-build --project 001_QuariLioAPI -- --urls http://127.0.0.1:5000
+    ;;
   *)
-    echo "usage: $0 test" >&2
+    echo "usage: $0 test|run" >&2
     exit 2
     ;;
 esac

@@ -4,8 +4,10 @@ using Microsoft.AspNetCore.Hosting;
 using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.DependencyInjection;
+using System;
 using System.Linq;
 using QuariLio.Common;
+using LoggerFactory = QuariLio.Common.Logging.LoggerFactory;
 
 namespace QuariLio.API
 {
@@ -17,6 +19,7 @@ namespace QuariLio.API
 		/// </summary>
 		public static void Main(string[] args)
 		{
+			AppContext.SetSwitch("Npgsql.EnableLegacyTimestampBehavior", true);
 			var logger = LoggerFactory.CreateLogger<Program>();
 			var host = CreateHostBuilder(args).Build();
 			using (var scope = host.Services.CreateScope())

@@ -7,6 +7,8 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 using ApiConfiguration = QuariLio.API.Configuration.Api;
+using LoggerFactory = QuariLio.Common.Logging.LoggerFactory;
+using ConfigurationBuilder = QuariLio.API.Configuration.ConfigurationBuilder;
 
 namespace QuariLio.API
 {
@@ -27,7 +29,7 @@ namespace QuariLio.API
 		public void ConfigureServices(IServiceCollection services)
 		{
 			Cors.ConfigureCors(services);
-			Db.ConfigureDbContext(services, _config);
+			Configuration.Db.ConfigureDbContext(services, _config);
 			Redis.ConfigureRedis(services, _config, _logger);
 			Jwt.ConfigureJwt(services, _config);
 			Swagger.ConfigureSwagger(services);

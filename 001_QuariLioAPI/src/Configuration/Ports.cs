@@ -4,6 +4,7 @@ using QuariLio.LineLocker.Port;
 using QuariLio.Messaging;
 using QuariLio.Messaging.Email;
 using QuariLio.Messaging.Email.SendGrid;
+using QuariLio.RealTimeDb.Firestore;
 using QuariLio.UseCase.Authentication.Port;
 using QuariLio.UseCase.DoctorSchedule.Port;
 using QuariLio.UseCase.Line.Port;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using QuariLio.API.Models;
-using QuariLio.Db.Model;
 using QuariLio.UseCase;
 using QuariLio.UseCase.Line;
 using QuariLio.UseCase.Order;

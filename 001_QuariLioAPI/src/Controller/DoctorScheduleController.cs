@@ -114,7 +114,7 @@ namespace QuariLio.API.Controller
             _logger.LogInformation(
                 $"Updating schedule entry for doctor {model.DoctorId} on workplace {model.WorkplaceId}.");
 
-            await _updateUseCase.UpdateScheduleEntryAsync(model.ToCommand());
+            await _updateUseCase.UpdateScheduleEntryAsync(id, model.ToCommand());
 
             return Ok();
         }

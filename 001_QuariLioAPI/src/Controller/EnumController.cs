@@ -1,5 +1,5 @@
 using QuariLio.API.Models;
-using QuariLio.Domain.Operation;
+using static QuariLio.Domain.Operation;
 using Microsoft.AspNetCore.Mvc;
 
 namespace QuariLio.API.Controller

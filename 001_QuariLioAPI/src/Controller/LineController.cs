@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Mvc;
 
-using QuariLio.Domain.Entities;
 using QuariLio.UseCase.Order;
 using QuariLio.UseCase.Order.Model;
 using QuariLio.UseCase.Line;

@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel.DataAnnotations;
 using QuariLio.Common.DateTimeUtils;
-using QuariLio.Domain.Operation;
+using static QuariLio.Domain.Operation;
 using QuariLio.UseCase.DoctorSchedule;
 using QuariLio.UseCase.DoctorSchedule.Model;
 

@@ -4,11 +4,10 @@ namespace QuariLio.Common.Exceptions
 {
     public class DuplicateUserNameException : Exception
     {
-        public DuplicateUserNameException()
-        {
-        }
-
-        public DuplicateUserNameException(string message) : base(message)
+        /// <summary>
+        /// Without a message of its own, so the API answers with its default text.
+        /// </summary>
+        public DuplicateUserNameException() : base(string.Empty)
         {
         }
     }

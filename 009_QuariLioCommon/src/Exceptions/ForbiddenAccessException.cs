@@ -4,11 +4,10 @@ namespace QuariLio.Common.Exceptions
 {
     public class ForbiddenAccessException : Exception
     {
-        public ForbiddenAccessException()
-        {
-        }
-
-        public ForbiddenAccessException(string message) : base(message)
+        /// <summary>
+        /// Without a message of its own, so the API answers with its default text.
+        /// </summary>
+        public ForbiddenAccessException() : base(string.Empty)
         {
         }
     }
