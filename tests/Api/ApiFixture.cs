@@ -145,6 +145,15 @@ namespace QuariLio.Tests.Api
         }
 
         /// <summary>
+        /// A new service account of the workplace (4 desktop, 5 kiosk), signed in with its PIN.
+        /// </summary>
+        public async Task<HttpClient> NewServiceAccountAsync(HttpClient doctor, string workplaceId, int accountType)
+        {
+            var created = await Json(await doctor.PostAsJsonAsync("/ServiceAccount", new { workplaceId, description = "test", accountType }));
+            return await ServiceAsync(created.GetProperty("userName").GetString(), created.GetProperty("pin").GetString());
+        }
+
+        /// <summary>
         /// A newly registered client and the query of the link mailed to it (email, token, otp).
         /// </summary>
         public async Task<(string Email, string ClientId, Dictionary<string, string> Link)> RegisterClientAsync()
