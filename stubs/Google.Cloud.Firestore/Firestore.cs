@@ -23,12 +23,10 @@ namespace Google.Cloud.Firestore
 
     public sealed class FirestoreDb
     {
-        public string ProjectId { get; }
         internal string Root { get; }
 
         private FirestoreDb(string projectId)
         {
-            ProjectId = projectId;
             Root = Path.Combine(Path.GetTempPath(), "firestore", projectId);
         }
 
