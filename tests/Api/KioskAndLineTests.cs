@@ -77,9 +77,17 @@ namespace QuariLio.Tests.Api
         [Fact]
         public async Task Desktop_TakesNextInAndFinishesIt()
         {
-            var (_, kiosk, desktop, workplaceId, operationId) = await SeededAsync();
-            var first = await PlaceAsync(kiosk, operationId);
-            var second = await PlaceAsync(kiosk, operationId);
+            var (doctor, kiosk, desktop, workplaceId, operationId) = await SeededAsync();
+            var placed = new[] { await PlaceAsync(kiosk, operationId), await PlaceAsync(kiosk, operationId), await PlaceAsync(kiosk, operationId) };
+            var (first, second) = (placed[0], placed[1]);
+            foreach (var (caller, path) in new[] { (desktop, "/Line"), (doctor, $"/DoctorLine/{workplaceId}") })
+            {
+                var line = (await Json(await caller.GetAsync(path))).EnumerateArray().Where(o => placed.Any(p => Id(p) == Id(o))).ToArray();
+                Assert.Equal(placed.Select(Id), line.Select(Id));
+                Assert.Equal(Enumerable.Range(first.GetProperty("index").GetInt32(), 3), line.Select(o => o.GetProperty("index").GetInt32()));
+                Assert.Equal(new[] { 5.0, 5.0 }, line.Zip(line.Skip(1), (a, b) =>
+                    (b.GetProperty("timeEstimated").GetDateTime() - a.GetProperty("timeEstimated").GetDateTime()).TotalMinutes));
+            }
 
             var taken = await Json(await desktop.PatchAsync("/Line/FinishAndTakeNext", null));
             var inside = await OrderInLine(desktop, "/Line", Id(first));

@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using QuariLio.Common;
 using QuariLio.Common.Exceptions;
 using QuariLio.Context;
+using QuariLio.Domain.Predicates;
 using QuariLio.LineLocker;
 using QuariLio.UseCase.Line;
 using QuariLio.UseCase.Operation.Port.Out;
@@ -68,7 +69,8 @@ namespace QuariLio.UseCase.Order.Service
                         StandardTime = operation.StandardTime
                     },
                     TimeRequested = now,
-                    TimeEstimated = now
+                    TimeEstimated = today.Where(OrderPredicate.ActiveOrders)
+                        .Select(o => o.ComputeFinishTimeEstimation()).Append(now).Max()
                 });
                 await _realTimeDbPort.Add(order);
                 await _lineAdjuster.AdjustAsync(workplaceId);
