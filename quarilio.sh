@@ -19,7 +19,7 @@ services() {
     su postgres -c "psql -c \"CREATE ROLE quarilio LOGIN CREATEDB PASSWORD 'quarilio'\""
     su postgres -c "createdb -O quarilio quarilio"
   fi
-  redis-cli -h localhost ping >/dev/null 2>&1 || redis-server --bind 127.0.0.1 --port 6379 --daemonize yes
+  redis-cli -h localhost ping >/dev/null 2>&1 || redis-server --bind 127.0.0.1 --port 6379 --save '' --daemonize yes
 }
 
 case "${1:-}" in

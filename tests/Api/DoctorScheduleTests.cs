@@ -41,6 +41,7 @@ namespace QuariLio.Tests.Api
             Assert.Equal(new[] { ("14:00", "18:00") },
                 week.EnumerateArray().Select(e => (e.GetProperty("start").GetString(), e.GetProperty("end").GetString())));
             Assert.Equal(0, (await Json(await doctor.GetAsync($"{list}&dayOfWeek=3"))).GetArrayLength());
+            Assert.Equal(HttpStatusCode.BadRequest, (await doctor.GetAsync($"/DoctorSchedule/{monday.GetProperty("id").GetString()}")).StatusCode);
         }
 
         [Fact]

@@ -34,7 +34,7 @@ namespace QuariLio.Tests.Api
             Assert.Equal(HttpStatusCode.Created, create.StatusCode);
             Assert.False(updated.GetProperty("created").GetBoolean());
             Assert.Equal(id, updated.GetProperty("id").GetString());
-            Assert.Equal("alergie", detail.GetProperty("note").GetString());
+            Assert.Equal(("alergie", birthNumber), (detail.GetProperty("note").GetString(), detail.GetProperty("birthNumber").GetString()));
             Assert.Equal(birthNumber, listed.EnumerateArray().Single().GetProperty("birthNumber").GetString());
         }
 

@@ -30,7 +30,7 @@ namespace QuariLio.Db.Repository
         private IQueryable<WorkplaceClient> ReadOnly => _db.WorkplaceClients.AsNoTracking();
         
         public async Task<Domain.WorkplaceClient> GetByIdAsync(Guid id)
-            => (await ReadOnly.FirstOrDefaultAsync(c => c.Id == id))?.ToDomain();
+            => (await ReadOnly.Include(c => c.Client).FirstOrDefaultAsync(c => c.Id == id))?.ToDomain();
 
         public async Task<Domain.WorkplaceClient> GetByBirthNumber(Guid workplaceId, BirthNumber birthNumber)
             => (await ReadOnly.Include(c => c.Client)

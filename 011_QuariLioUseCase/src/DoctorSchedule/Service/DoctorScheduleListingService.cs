@@ -21,9 +21,7 @@ namespace QuariLio.UseCase.DoctorSchedule.Service
 
         public async Task<DoctorScheduleEntryModel> GetById(Guid id)
         {
-            var entry = await _listingPort.GetById(id);
-            if (entry == null)
-                return null;
+            var entry = await _listingPort.GetById(id) ?? throw new InvalidOperationException("Záznam rozvrhu nebyl nalezen.");
 
             await _permissions.CheckAccessAsync(entry.WorkplaceId);
             return DoctorScheduleEntryModel.FromPort(entry);
