@@ -21,7 +21,7 @@ namespace QuariLio.Tests.Api
 
         private async Task<Guid> RequestResetAsync(string userName)
         {
-            await Json(await _api.Anonymous.PostAsJsonAsync("/Account/ResetPassword", new { userName, returnUrl = "/reset" }));
+            await Json(await _api.Anonymous.PostAsJsonAsync("/Account/ResetPassword", new { userName, returnUrl = "reset" }));
             var url = new Uri(_api.LastMailTo(userName).GetProperty("dynamic_template_data").GetProperty("RESET_URL").GetString());
             Assert.StartsWith("http://frontend.test/reset", url.ToString());
             return Guid.Parse(HttpUtility.ParseQueryString(url.Query)["token"]);
@@ -68,7 +68,10 @@ namespace QuariLio.Tests.Api
         {
             var (email, _, link) = await _api.RegisterClientAsync();
 
+            var wrong = await _api.Anonymous.PatchAsJsonAsync("/Account/ConfirmEmail", new { email, token = "spatny" });
             await Json(await _api.Anonymous.PatchAsJsonAsync("/Account/ConfirmEmail", new { email, token = link["token"] }));
+
+            Assert.Equal(HttpStatusCode.BadRequest, wrong.StatusCode);
 
             await using var db = _api.NewDbContext();
             Assert.NotNull(db.Accounts.Single(a => a.UserName == email).EmailConfirmedAt);

@@ -94,6 +94,7 @@ namespace QuariLio.Tests.Api
             var other = (await _api.SignInAsync("admin", "password")).GetProperty("jwtToken").GetString();
             var fresh = (await _api.SignInAsync("doctor1", "heslo")).GetProperty("refreshToken").GetString();
             Assert.Equal(HttpStatusCode.Unauthorized, (await RefreshAsync(other, fresh)).StatusCode);
+            Assert.DoesNotContain("IDX", await (await RefreshAsync("poskozeny", fresh)).Content.ReadAsStringAsync());
         }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Net;
 using System.Net.Http.Json;
@@ -23,9 +24,14 @@ namespace QuariLio.Tests.Api
             var (client, clientId, _) = await _api.NewClientAsync();
 
             var detail = await Json(await client.GetAsync($"/Client/{clientId}"));
+            var email = $"noslash-{Guid.NewGuid():N}@test.cz";
+            await Json(await _api.Anonymous.PostAsJsonAsync("/Client",
+                new { email, firstName = "Jana", lastName = "Nová", birthNumber = NewBirthNumber(), confirmUrl = "confirm" }));
 
             Assert.Equal("Jana", detail.GetProperty("firstName").GetString());
             Assert.Equal(10, detail.GetProperty("birthNumber").GetString().Length);
+            Assert.StartsWith("http://frontend.test/confirm?",
+                _api.LastMailTo(email).GetProperty("dynamic_template_data").GetProperty("REDIRECT_URL").GetString());
         }
 
         [Fact]

@@ -59,10 +59,9 @@ namespace QuariLio.API.Controller
         public async Task<ActionResult<RegisterClientResult>> RegisterClient(
             [FromBody] RegisterClientCommand registerClient)
         {
-            // The body's ConfirmUrl is treated as a path and the configured FRONTEND_URL is put in
-            // front of it by plain concatenation, so no slash is added. A missing setting yields
-            // null, which concatenates as empty and leaves the path unchanged.
-            registerClient.ConfirmUrl = _config.GetValue<string>("FRONTEND_URL") + registerClient.ConfirmUrl;
+            // The body's ConfirmUrl is treated as a path under the configured FRONTEND_URL, joined by
+            // exactly one slash so the link stays on the front end's host.
+            registerClient.ConfirmUrl = _config.GetValue<string>("FRONTEND_URL") + "/" + registerClient.ConfirmUrl?.TrimStart('/');
             _logger.LogDebug(registerClient.ReturnUrl);
             _logger.LogDebug(registerClient.ConfirmUrl);
 

@@ -113,8 +113,7 @@ namespace QuariLio.API.Exception
 				return false;
 			}
 
-			// Throws if Field or Message is null on this instance.
-			return Field.Equals(other.Field) && Message.Equals(other.Message);
+			return Equals(Field, other.Field) && Equals(Message, other.Message);
 		}
 
 		public override int GetHashCode()

@@ -73,8 +73,8 @@ namespace QuariLio.API.Exception
 		        );
 	        }
 	        
-	        // Unmapped exceptions pass their raw message through as a 500.
-	        return new HttpException(500, original.Message);
+	        // Unmapped exceptions answer a plain 500 without their internal message.
+	        return new HttpException(500, "Na serveru došlo k chybě.");
         }
         
         

@@ -124,7 +124,7 @@ namespace QuariLio.Db.Repository
         public async Task ConfirmEmailAsync(string email, string token)
         {
             var accountToUpdate = await Accounts.FirstOrDefaultAsync(a => a.UserName == email && a.EmailConfirmationToken == token);
-            if (accountToUpdate == null) throw new Exception("Zadaný token neexistuje nebo je neplatný.");
+            if (accountToUpdate == null) throw new InvalidOperationException("Zadaný token neexistuje nebo je neplatný.");
 
             accountToUpdate.EmailConfirmationToken = null;
             accountToUpdate.EmailConfirmedAt = DateTime.UtcNow;

@@ -44,7 +44,7 @@ namespace QuariLio.UseCase.UserAccount.Service
             var token = Guid.NewGuid();
             await _savePort.SetPasswordResetRequestAsync(account.Id, token, DateTime.UtcNow.Add(ResetValidity));
             await _emailPort.SendResetPasswordRequest(account.UserName, token,
-                _configuration["FRONTEND_URL"] + command.ReturnUrl);
+                _configuration["FRONTEND_URL"] + "/" + command.ReturnUrl?.TrimStart('/'));
         }
 
         public async Task ResetPassword(ResetPasswordCommand command)
