@@ -49,10 +49,6 @@ namespace QuariLio.Db.Entity
 			};
 
 
-		/// <summary>
-		/// AuhtorizationCode is not copied back, so the domain object never carries the code read
-		/// from the database.
-		/// </summary>
 		public Domain.DoctorWorkplaceInvitation ToDomain()
 		{
 			var result = new Domain.DoctorWorkplaceInvitation()
@@ -61,6 +57,7 @@ namespace QuariLio.Db.Entity
 				DoctorId = DoctorId,
 				WorkplaceId = WorkplaceId,
 				CreatedById = CreatedById,
+				AuhtorizationCode = AuhtorizationCode,
 				ValidTo = ValidTo
 			};
 

@@ -44,14 +44,10 @@ namespace QuariLio.Db.Repository
 				.ToListAsync())
 			.Select(o => o.ToDomain());
 
-		/// <summary>
-		/// Includes only Client, while the other listings include Client.WorkplaceClients for
-		/// ToOrderListingModel.
-		/// </summary>
 		public async Task<IEnumerable<WorkplaceOrder>> GetTodayForWorkplaceAsync(Guid workplaceId) =>
 			(await _db.Orders
 				.AsNoTracking()
-				.Include(o => o.Client)
+				.Include(o => o.Client.WorkplaceClients)
 				.Where(o => o.WorkplaceId == workplaceId)
 				.Where(CurrentOrders)
 				.ToListAsync())
