@@ -33,6 +33,11 @@ namespace QuariLio.Tests
             Assert.Equal(now.AddMinutes(60), fixedOrder.TimeEstimated);
             Assert.Equal(fixedOrder.TimeEstimated.AddMinutes(10), longFloating.TimeEstimated);
             Assert.Equal(new[] { shortFloating, longFloating }, line.ToBeUpdated);
+
+            var delayedFixed = NewOrder(now.AddMinutes(30), 10, true);
+            delayedFixed.TimeEstimated = now.AddMinutes(50);
+            new Line<LineTests>(NullLogger<LineTests>.Instance, new[] { delayedFixed }).Adjust();
+            Assert.Equal(now.AddMinutes(30), delayedFixed.TimeEstimated);
         }
     }
 }

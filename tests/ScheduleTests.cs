@@ -73,7 +73,7 @@ namespace QuariLio.Tests
             var times = OrderTime.FromCalendar(BuildCalendar(), 30, booked).ToList();
             var available = times.Where(t => t.IsAvailable).Select(t => t.Time).ToList();
 
-            Assert.Equal(secondDay.AddHours(14), times.Max(t => t.Time));
+            Assert.Equal(secondDay.AddHours(14.5), times.Max(t => t.Time));
             Assert.Contains(Monday.AddDays(7).AddHours(8.5), available);
             Assert.DoesNotContain(Monday.AddDays(7).AddHours(9), available);
             Assert.DoesNotContain(Monday.AddDays(7).AddHours(13), available);

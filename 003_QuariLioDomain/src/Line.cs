@@ -51,11 +51,11 @@ namespace QuariLio.Domain
                     continue;
                 }
 
-                var newTime = clock;
+                // A fixed-time order never starts before its requested time.
+                var newTime = current.IsTimeFixed && clock < current.TimeRequested ? current.TimeRequested : clock;
                 _logger.LogInformation($"Computed new estimation for {current.Id} to {newTime}.");
-                // Nothing is written if the estimate is unchanged, or if a fixed-time order would
-                // be moved before its requested time.
-                if (current.TimeEstimated == newTime || current.IsTimeFixed && newTime < current.TimeRequested)
+                // Nothing is written if the estimate is unchanged.
+                if (current.TimeEstimated == newTime)
                 {
                     clock = current.ComputeFinishTimeEstimation();
                     continue;

@@ -57,7 +57,7 @@ namespace QuariLio.Tests.Api
             var cancel = await client.PatchAsync($"/Order/{order.GetProperty("id").GetString()}/Cancel", null);
             var afterCancel = await Json(await doctor.GetAsync($"/Order?workplaceId={workplaceId}&date={times[0]:yyyy-MM-dd}"));
 
-            Assert.Equal(7 * 7, times.Length);
+            Assert.Equal(8 * 7, times.Length);
             Assert.Equal(1, mail.GetProperty("ORDER_INDEX").GetInt32());
             Assert.Equal("Porada", mail.GetProperty("OPERATION_TITLE").GetString());
             Assert.EndsWith($"/order/{order.GetProperty("id").GetString()}/cancel", mail.GetProperty("CANCEL_URL").GetString());

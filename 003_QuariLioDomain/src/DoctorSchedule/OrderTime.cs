@@ -34,9 +34,9 @@ namespace QuariLio.Domain.DoctorSchedule
                 var dayEnd = DateTimeFactory.FromDateAndTime(wd.Date, lastFinishing, DateTimeKind.Utc);
                 
                 // Each step adds the duration and then rounds up to the next :00 or :30. With 20
-                // minutes: 8:00, then 8:20 rounds to 8:30, then 8:50 rounds to 9:00. A slot must
-                // end strictly before dayEnd.
-                for (var startTime = _adjustTime(dayStart); startTime.AddMinutes(operationStandardTime) < dayEnd; 
+                // minutes: 8:00, then 8:20 rounds to 8:30, then 8:50 rounds to 9:00. A slot may end
+                // at dayEnd.
+                for (var startTime = _adjustTime(dayStart); startTime.AddMinutes(operationStandardTime) <= dayEnd; 
                     startTime = _adjustTime(startTime.AddMinutes(operationStandardTime)))
                 {
                     var proposedDateSpan = new DateRange(startTime, startTime.AddMinutes(operationStandardTime));
