@@ -41,7 +41,7 @@ namespace QuariLio.Messaging
                             "RESET_URL",
                             string.Format("{0}?userName={1}&token={2}",
                                             returnUrl,
-                                            userName,
+                                            Uri.EscapeDataString(userName),
                                             token)
                         }
                     }

@@ -24,6 +24,7 @@ namespace QuariLio.Tests.Api
             await Json(await _api.Anonymous.PostAsJsonAsync("/Account/ResetPassword", new { userName, returnUrl = "reset" }));
             var url = new Uri(_api.LastMailTo(userName).GetProperty("dynamic_template_data").GetProperty("RESET_URL").GetString());
             Assert.StartsWith("http://frontend.test/reset", url.ToString());
+            Assert.Equal(userName, HttpUtility.ParseQueryString(url.Query)["userName"]);
             return Guid.Parse(HttpUtility.ParseQueryString(url.Query)["token"]);
         }
 
@@ -43,7 +44,8 @@ namespace QuariLio.Tests.Api
         [Fact]
         public async Task ResetPassword_WithTheMailedTokenSetsANewPassword()
         {
-            var (_, _, userName) = await _api.NewDoctorAsync();
+            var userName = $"lekar+{Guid.NewGuid():N}@test.cz";
+            await Json(await _api.Anonymous.PostAsJsonAsync("/Doctor", new { userName, password = "heslo", firstName = "Eva", lastName = "Malá" }));
             var token = await RequestResetAsync(userName);
 
             await Json(await _api.Anonymous.PatchAsJsonAsync("/Account/ResetPassword", new { userName, token, password = "nove" }));
