@@ -19,7 +19,6 @@ using QuariLio.UseCase.ClientImport.Port;
 using QuariLio.UseCase.Doctor.Port.Out;
 using QuariLio.UseCase.ServiceAccount.Port.Out;
 using QuariLio.UseCase.WorkplaceClient.Port;
-using IRealTimeDbSavePort = QuariLio.UseCase.Order.Port.Out.IRealTimeDbSavePort;
 
 namespace QuariLio.API.Configuration
 {
@@ -59,14 +58,9 @@ namespace QuariLio.API.Configuration
 
             services.AddTransient<IWorkplaceClientSavePort, WorkplaceClientRepository>();
 
-            // Fully qualified because this port interface is named under the ClientImport
-            // namespace rather than a shared Out namespace; the alias keeps it distinct from
-            // similarly named ports.
-            services.AddTransient<global::QuariLio.UseCase.ClientImport.Port.IWorkplaceClientBulkSavePort, WorkplaceClientRepository>();
+            services.AddTransient<IWorkplaceClientBulkSavePort, WorkplaceClientRepository>();
 
-            // Qualified with its namespace to pick the Operation port explicitly among several
-            // imported port namespaces.
-            services.AddTransient<UseCase.Operation.Port.Out.IOperationLoadPort, OperationRepository>();
+            services.AddTransient<IOperationLoadPort, OperationRepository>();
             services.AddTransient<IOperationSavePort, OperationRepository>();
 
             services.AddTransient<IOrderLoadPort, OrderRepository>();
@@ -76,10 +70,9 @@ namespace QuariLio.API.Configuration
             // queue listings too.
             services.AddTransient<ILineListingPort, OrderRepository>();
 
-            // The file-level alias binds this to the Order use case's real-time port; the Line use
-            // case's bulk port below is a separate interface on the same adapter.
+            // The Line use case's bulk port is a separate interface on the same adapter.
             services.AddTransient<IRealTimeDbSavePort, LineFirestoreRepository>();
-            services.AddTransient<UseCase.Line.Port.IRealTimeDbBulkUpdatePort, LineFirestoreRepository>();
+            services.AddTransient<IRealTimeDbBulkUpdatePort, LineFirestoreRepository>();
 
             // The locker port is transient here while the ILineLocker service that uses it is a
             // singleton, so the singleton holds whichever instance it received at construction.
@@ -87,13 +80,13 @@ namespace QuariLio.API.Configuration
 
             services.AddTransient<IEmailMessageSender, SendGridMailer>();
             // The same user message adapter serves both the user account and client email ports.
-            services.AddTransient<global::QuariLio.UseCase.UserAccount.Port.Out.ISendUserTransactionalEmailPort, UserMessageSenderAdapter>();
-            services.AddTransient<UseCase.Order.Port.Out.IClientOrderTransactionalEmailPort, OrderMessageSenderAdapter>();
-            services.AddTransient<UseCase.Client.Port.Out.IClientTransactionalEmailPort, UserMessageSenderAdapter>();
+            services.AddTransient<ISendUserTransactionalEmailPort, UserMessageSenderAdapter>();
+            services.AddTransient<IClientOrderTransactionalEmailPort, OrderMessageSenderAdapter>();
+            services.AddTransient<IClientTransactionalEmailPort, UserMessageSenderAdapter>();
 
             services.AddTransient<IDoctorWorkplaceInvitationSavePort, DoctorWorkplaceInvitationRepository>();
             services.AddTransient<IDoctorWorkplaceInvitationLoadPort, DoctorWorkplaceInvitationRepository>();
-            services.AddTransient<UseCase.Workplace.Port.Out.IDoctorTransactionalEmailPort, DoctorMessageSenderAdapter>();
+            services.AddTransient<IDoctorTransactionalEmailPort, DoctorMessageSenderAdapter>();
 
             services.AddTransient<IScheduleEntrySavePort, DoctorScheduleEntryRepository>();
             services.AddTransient<IScheduleEntryListingPort, DoctorScheduleEntryRepository>();

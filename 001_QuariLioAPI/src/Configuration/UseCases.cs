@@ -3,7 +3,6 @@ using QuariLio.LineLocker.Service;
 using QuariLio.UseCase.Authentication;
 using QuariLio.UseCase.Authentication.Service;
 using QuariLio.UseCase.Client;
-using IResetPasswordUseCase = QuariLio.UseCase.UserAccount.IResetPasswordUseCase;
 using QuariLio.UseCase.Client.Service;
 using QuariLio.UseCase.ClientImport;
 using QuariLio.UseCase.ClientImport.Service;
@@ -43,10 +42,7 @@ namespace QuariLio.API.Configuration
         public static void ConfigureUseCases(this IServiceCollection services)
         {
             services.AddTransient<IAuthenticationUseCase, AuthenticationService>();
-            // Fully qualified because the file also aliases IResetPasswordUseCase; both refer to
-            // the same UserAccount interface.
-            services.AddTransient<global::QuariLio.UseCase.UserAccount.IResetPasswordUseCase,
-                global::QuariLio.UseCase.UserAccount.Service.UserAccountService>();
+            services.AddTransient<IResetPasswordUseCase, UserAccountService>();
             // One UserAccountService type backs reset, change password and account use cases, each
             // resolved as a separate instance.
             services.AddTransient<IChangePasswordUseCase, UserAccountService>();
@@ -63,9 +59,9 @@ namespace QuariLio.API.Configuration
             services.AddTransient<IWorkplaceClientListingUseCase, WorkplaceClientListingService>();
             services.AddTransient<IWorkplaceClientCreateUseCase, WorkplaceClientManagementService>();
             // Kiosk and web client flows use separate services under the same WorkplaceClient
-            // namespace, qualified to avoid ambiguity with other imports.
-            services.AddTransient<IWorkplaceClientKioskUseCase, global::QuariLio.UseCase.WorkplaceClient.Service.WorkplaceClientKioskService>();
-            services.AddTransient<IWorkplaceClientWebUseCase, global::QuariLio.UseCase.WorkplaceClient.Service.WorkplaceClientWebService>();
+            // namespace.
+            services.AddTransient<IWorkplaceClientKioskUseCase, WorkplaceClientKioskService>();
+            services.AddTransient<IWorkplaceClientWebUseCase, WorkplaceClientWebService>();
             services.AddTransient<IClientImportUseCase, ClientImportService>();
             services.AddTransient<IOperationManageUseCase, OperationManagementService>();
             services.AddTransient<IOperationListingUseCase, OperationListingService>();
@@ -80,9 +76,7 @@ namespace QuariLio.API.Configuration
             services.AddTransient<IDoctorOrderUseCase, DoctorOrderService>();
             services.AddTransient<IWpfOrderUseCase, WpfOrderService>();
             services.AddTransient<IClientOrderUseCase, ClientOrderService>();
-            // Qualified because ILineAdjuster exists in the Line use case namespace alongside the
-            // LineLocker imports.
-            services.AddTransient<global::QuariLio.UseCase.Line.ILineAdjuster, LineAdjuster>();
+            services.AddTransient<ILineAdjuster, LineAdjuster>();
             services.AddTransient<ILineListingUseCase, LineListingService>();
             services.AddTransient<IPingPongUseCase, PingPongService>();
             // Singleton so one locker instance is shared across all requests; any state it keeps

@@ -26,9 +26,9 @@ namespace QuariLio.API.Controller
         [HttpPut("{id}/Note")]
         public async Task<IActionResult> AddOrderNote(
             [FromRoute] Guid id,
-            [FromBody] IDoctorOrderUseCase.AddNoteCommand commad)
+            [FromBody] IDoctorOrderUseCase.AddNoteCommand command)
         {
-            await _doctorOrderUseCase.AddNote(id, commad);
+            await _doctorOrderUseCase.AddNote(id, command);
             return Ok();
         }
 

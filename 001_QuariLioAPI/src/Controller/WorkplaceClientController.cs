@@ -8,7 +8,7 @@ using static QuariLio.UseCase.WorkplaceClient.IWorkplaceClientCreateUseCase;
 namespace QuariLio.API.Controller
 {
     /// <summary>
-    /// Client devices of a workplace; reading and writing go through separate use cases.
+    /// Clients (patients) kept by a workplace; reading and writing go through separate use cases.
     /// </summary>
     public class WorkplaceClientController : QuariLioController
     {
