@@ -32,7 +32,7 @@ case "${1:-}" in
     dotnet build QuariLio.slnx
     dotnet run --no-build --project stubs/SendGridStandIn -- --urls http://127.0.0.1:3025 --mailbox "$PWD/mailbox.jsonl" &
     trap 'kill $!' EXIT
-    ASPNETCORE_ENVIRONMENT=Development dotnet run --no-build --project 001_QuariLioAPI -- --urls http://127.0.0.1:5000
+    ASPNETCORE_ENVIRONMENT=Development dotnet run --no-build --project QuariLio.API -- --urls http://127.0.0.1:5000
     ;;
   *)
     echo "usage: $0 test|run" >&2
