@@ -50,10 +50,10 @@ namespace QuariLio.Domain
         {
             if (source == Order.Source.Kiosk)
             {
-                return Kiosk > 0;
+                return Kiosk > KioskMode.Hide;
             }
 
-            return Web > 0;
+            return Web > WebMode.Hide;
         }
 
         /// <summary>

@@ -25,8 +25,7 @@ namespace QuariLio.Domain.DoctorSchedule
         public IEnumerable<DateRange> FindCollisions(IEnumerable<DateRange> other)
         {
             if (other != null) return other.Where(o => o.End > Start && o.Start < End);
-            IEnumerable<DateRange> d = new DateRange[] {};
-            return d;
+            return new DateRange[] {};
         }
 
         public bool HasCollision(IEnumerable<DateRange> other) => FindCollisions(other).Any();

@@ -72,14 +72,12 @@ namespace QuariLio.Domain.DoctorSchedule
 
             // DayRange uses every entry of the day, not just the filtered ones, so the slot grid
             // is the same for every category. Distinct removes pieces that came out duplicated.
-            var dateEntry = new DateEntry
+            return new DateEntry
             {
                 Date = date,
                 DayRange = TimeRange.Of(dailyRanges.Min(d => d.Start), dailyRanges.Max(d => d.End)),
                 TimeRanges = timeRanges.Distinct().ToArray()
             };
-
-            return dateEntry;
         }
 
         /// <summary>
@@ -100,14 +98,14 @@ namespace QuariLio.Domain.DoctorSchedule
                 var day = _schedule.Where(s => s.DayOfWeek == dayOfWeek).ToImmutableArray();
 
                 var dayRanges = day.Select(d => d.TimeRange).ToImmutableArray();
-                var filterRanges = day
+                var categoryEntries = day
                     .Where(s => categories.Contains(s.OperationCategory))
                     .ToImmutableArray();
 
-                var de = BuildDateEntry(filterRanges, startDate.AddDays(i), dayRanges);
-                if (de != null)
+                var dateEntry = BuildDateEntry(categoryEntries, currentDate, dayRanges);
+                if (dateEntry != null)
                 {
-                    dateEntries.Add(de);
+                    dateEntries.Add(dateEntry);
                 }
 
                 // Tested after every day, so the result holds exactly wantDays entries.

@@ -28,11 +28,9 @@ namespace QuariLio.Domain.Predicates
         public static IEnumerable<T> DailyLineSort<T>(this IEnumerable<T> orders)
             where T : Order
         {
-            var oo = orders
+            return orders
                 .OrderBy(o => o.TimeEstimated)
                 .ThenBy(o => o.Index);
-
-            return oo.AsEnumerable();
         }
     }
 }
