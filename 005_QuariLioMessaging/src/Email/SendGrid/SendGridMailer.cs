@@ -17,9 +17,7 @@ namespace QuariLio.Messaging.Email.SendGrid
 
         public SendGridMailer(IConfiguration config)
         {
-            var sendGridApiKey = config["SENDGRID_KEY"];
-
-            _client = new SendGridClient(sendGridApiKey, config["SENDGRID_HOST"]);
+            _client = new SendGridClient(config["SENDGRID_KEY"], config["SENDGRID_HOST"]);
         }
 
         public async Task SendMessage(string from, string to, TemplateData templateData)
