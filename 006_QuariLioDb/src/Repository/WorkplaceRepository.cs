@@ -72,12 +72,12 @@ namespace QuariLio.Db.Repository
         {
             // Rooms linked to several of the given doctors appear once per link, so duplicates are
             // possible.
-            var rml = await _db.DoctorsWorkplaces.AsNoTracking()
+            var workplaces = await _db.DoctorsWorkplaces.AsNoTracking()
                 .Include(dw => dw.Workplace)
                 .Where(dw => doctorIds.Contains(dw.DoctorId))
                 .Select(dw => dw.Workplace)
                 .ToListAsync();
-            return rml.Select(w=>w.ToDomain());
+            return workplaces.Select(w=>w.ToDomain());
         }
         
         public async Task UpdateTerminalStatusAsync(Guid workplaceId)

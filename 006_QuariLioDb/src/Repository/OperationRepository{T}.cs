@@ -80,9 +80,7 @@ namespace QuariLio.Db.Repository
 
 			// The result is lazy: Contains runs once per workplace operation each time the
 			// sequence is enumerated.
-			var diff = forWorkplace.Where(o => !forDoctorOnWorkplace.Contains(o));
-
-			return diff;
+			return forWorkplace.Where(o => !forDoctorOnWorkplace.Contains(o));
 		}
 
 		public async Task<Operation> CreateAsync(Operation operation)
@@ -121,13 +119,13 @@ namespace QuariLio.Db.Repository
 
 		public async Task UpdatePositionAsync(IEnumerable<Operation> operations)
 		{
-			var updateArr = operations.ToList();
+			var updated = operations.ToList();
 
 			// Ids not found in the database are skipped silently. With duplicate ids in the input,
 			// First takes the first one's Index.
-			foreach (var original in _db.Operations.Where(o => updateArr.Select(op => op.Id).Contains(o.Id)))
+			foreach (var original in _db.Operations.Where(o => updated.Select(op => op.Id).Contains(o.Id)))
 			{
-				original.Index = updateArr.First(o => o.Id == original.Id).Index;
+				original.Index = updated.First(o => o.Id == original.Id).Index;
 			}
 
 			await _db.SaveChangesAsync();
