@@ -9,7 +9,7 @@ using QuariLio.Db;
 
 #nullable disable
 
-namespace QuariLio.Db.src.Migrations
+namespace QuariLio.Db.Migrations
 {
     [DbContext(typeof(SmartLineDbContext))]
     [Migration("20261214100732_InitialCreate")]

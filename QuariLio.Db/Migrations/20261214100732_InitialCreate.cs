@@ -3,7 +3,7 @@ using Microsoft.EntityFrameworkCore.Migrations;
 
 #nullable disable
 
-namespace QuariLio.Db.src.Migrations
+namespace QuariLio.Db.Migrations
 {
     /// <inheritdoc />
     public partial class InitialCreate : Migration

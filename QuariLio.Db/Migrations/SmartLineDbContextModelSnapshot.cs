@@ -8,7 +8,7 @@ using QuariLio.Db;
 
 #nullable disable
 
-namespace QuariLio.Db.src.Migrations
+namespace QuariLio.Db.Migrations
 {
     [DbContext(typeof(SmartLineDbContext))]
     partial class SmartLineDbContextModelSnapshot : ModelSnapshot
