@@ -22,7 +22,7 @@ public class TokenReader
 			ValidateLifetime = false
 		};
 
-		var claimsPrincipal = tokenHandler.ValidateToken(token, parameters, out var _);
+		var claimsPrincipal = tokenHandler.ValidateToken(token, parameters, out _);
 		var accountIdString = claimsPrincipal?.Claims
 			.First(claim => claim.Type == ClaimTypes.NameIdentifier)
 			.Value;

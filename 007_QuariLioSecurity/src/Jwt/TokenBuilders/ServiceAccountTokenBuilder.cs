@@ -24,7 +24,7 @@ namespace QuariLio.Security.Jwt.TokenBuilders
 
             var tokenClaims = new List<Claim>()
 			{
-				new Claim("http://schemas.xmlsoap.org/ws/2005/05/identity/claims/nameidentifier", _account.Id.ToString()),
+				new Claim(ClaimTypes.NameIdentifier, _account.Id.ToString()),
 				new Claim(QuariLioClaimTypes.WorkplaceClaim, sa.WorkplaceId.ToString()),
 				new Claim(QuariLioClaimTypes.AccountTypeClaim, sa.AccountType.ToString())
 			};
