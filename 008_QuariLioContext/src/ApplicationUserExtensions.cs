@@ -8,13 +8,13 @@ namespace QuariLio.Context
     {
         public static bool IsDoctor(this ApplicationUser user)
         {
-            return user is PersonalAccountPrincipal && ((PersonalAccountPrincipal)user).IsDoctor;
+            return user is PersonalAccountPrincipal personal && personal.IsDoctor;
         }
 
         public static bool IsGivenDoctor(this ApplicationUser user, Guid doctorId)
         {
             // Any user that is not a personal account is never a given doctor, whatever the id.
-            return user is PersonalAccountPrincipal && ((PersonalAccountPrincipal)user).IsGivenDoctor(doctorId);
+            return user is PersonalAccountPrincipal personal && personal.IsGivenDoctor(doctorId);
         }
 
         public static IEnumerable<Guid> GetDoctorIds(this ApplicationUser user)
@@ -39,22 +39,22 @@ namespace QuariLio.Context
         public static Guid? GetWorkplaceId(this ApplicationUser user)
         {
             // Null for personal accounts; only service accounts carry a workplace.
-            return user is ServiceAccountPrincipal ? ((ServiceAccountPrincipal)user).WorkplaceId : null;
+            return user is ServiceAccountPrincipal service ? service.WorkplaceId : null;
         }
 
         public static bool IsClient(this ApplicationUser user)
         {
-            return user is PersonalAccountPrincipal && ((PersonalAccountPrincipal) user).IsClient;
+            return user is PersonalAccountPrincipal personal && personal.IsClient;
         }
 
         public static bool IsKiosk(this ApplicationUser user)
         {
-            return user is ServiceAccountPrincipal && ((ServiceAccountPrincipal)user).IsKiosk;
+            return user is ServiceAccountPrincipal service && service.IsKiosk;
         }
 
         public static bool IsComputer(this ApplicationUser user)
         {
-            return user is ServiceAccountPrincipal && ((ServiceAccountPrincipal) user).IsComputer;
+            return user is ServiceAccountPrincipal service && service.IsComputer;
         }
 
         public static bool IsServiceAccount(this ApplicationUser user)
